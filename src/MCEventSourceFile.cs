@@ -74,6 +74,14 @@ namespace JalnoRio.MemoCamCE
 			bool bStorageFound = false;
 			storage ="";
 			eventFilePath="";
+			// A folder named by MEMOCAM_STORAGE_CARD stands for the card instead of the root scan
+			string storageCard = Environment.GetEnvironmentVariable("MEMOCAM_STORAGE_CARD");
+			if (!string.IsNullOrEmpty(storageCard))
+			{
+				storage = storageCard;
+				bStorageFound = true;
+			}
+			else
 			foreach(FileSystemInfo fsi in directoryEntries)
 			{
 				if (fsi.Attributes == storageAttrs)
@@ -447,7 +455,7 @@ namespace JalnoRio.MemoCamCE
 			
 			byte[] thumbnailRawData = new byte[10000];
 			startCalcTime2 = Environment.TickCount;
-			if(!thumbnailCache.ReadThumbnailData(mcEvent, frameIndex, out thumbnailRawData))
+			if(!thumbnailCache.ReadThumbnailData(mcEvent, frameIndex, ref thumbnailRawData))
 			{
 				ReadThumbnailData(mcEvent, frameIndex, ref thumbnailRawData, MCImageType.Thumbnail);
 			}

@@ -210,7 +210,7 @@ namespace JalnoRio.MemoCamCE
 			Bitmap frameBitmap;
 
 			string tempPath = MCCommon.GetApplicationDirectory();
-			tempPath = tempPath + "\\tn.bmp";
+			tempPath = tempPath + Path.DirectorySeparatorChar + "tn.bmp";
 			FileStream fileStream = new FileStream(tempPath, System.IO.FileMode.Create);
 			BinaryWriter binaryWriter = new BinaryWriter(fileStream);
 			thumbnailMemoryStream.WriteTo(fileStream);

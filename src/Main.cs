@@ -14,7 +14,7 @@ namespace JalnoRio.MemoCamCE {
         /// Exported frames always overwrite this one file; it is appended to the application
         /// directory, which carries no trailing separator.
         /// </summary>
-        private const string exportFilePath = "\\out.jpg";
+        private static readonly string exportFilePath = System.IO.Path.DirectorySeparatorChar + "out.jpg";
 
         private System.Windows.Forms.MainMenu mainMenu;
         private System.Windows.Forms.ListView imagesView;
@@ -262,7 +262,7 @@ namespace JalnoRio.MemoCamCE {
         bool LoadListData()
         {
             EventListError eventListError = mcEvents.LoadList();
-            if(eventListError != EventListError.NoError)
+            if(eventListError != EventListError.ListOk)
                 DisplayError(eventListError);
 
             // Sorting must happen before BuildViewList so event positions in FrameData match the
@@ -570,8 +570,12 @@ namespace JalnoRio.MemoCamCE {
                 // Try only 1st selection
                 break;
             }
-            // Call image viewing software
-            System.Diagnostics.Process.Start(exportFile, "");
+            // Call image viewing software; Mono's shell execute never reaches xdg-open, so on Unix
+            // the file is handed to it directly
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                System.Diagnostics.Process.Start("xdg-open", "\"" + exportFile + "\"");
+            else
+                System.Diagnostics.Process.Start(exportFile, "");
         }
 
         private void menuItemRenameUnit_Click(object sender, System.EventArgs e)

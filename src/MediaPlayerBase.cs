@@ -114,6 +114,6 @@ namespace JalnoRio.MemoCamCE
 		/// auto detect folder 
 		/// </summary>
         /// <returns>true if the storage is available</returns>
-        bool DetectStorage(ref string storage);
+        bool DetectStorage(out string storage);
     }
 }

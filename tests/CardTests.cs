@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+namespace JalnoRio.MemoCamCE.Tests
+{
+    /// <summary>The card paths whose Main side opens a message box, tested at MCEvents, and the card watch.</summary>
+    public class CardTests
+    {
+        [Fact]
+        public void NoCardOrNoIndex_GivesItsErrorAndAnEmptyList()
+        {
+            var events = new MCEvents();
+            using (new TestCard(withFile: false))
+                Assert.Equal(EventListError.storageNotAvailable, events.LoadList());
+            Assert.Empty(events);
+
+            using (new TestCard(withIndex: false))
+                Assert.Equal(EventListError.IndexNotFound, events.LoadList());
+            Assert.Empty(events);
+        }
+
+        [Fact]
+        public void DeleteAllImages_LeavesNoEventsOnTheCard()
+        {
+            using (var card = new TestCard())
+            {
+                var events = new MCEvents();
+                Assert.Equal(EventListError.ListOk, events.LoadList());
+                Assert.Equal(18, events.FramesCount);
+
+                Assert.True(events.DeleteAllImages());
+                Assert.Equal(EventListError.IndexNotFound, events.LoadList());
+                Assert.Empty(events);
+                Assert.True(File.Exists(card.EventFile));
+            }
+        }
+
+        [Fact]
+        public void StorageDetector_TellsWhenTheCardGoesAndComesBackUntilStopped()
+        {
+            using (var card = new TestCard())
+            {
+                var seen = new List<bool>();
+                var detector = new MCStorageDetector();
+                detector.Register(active => { lock (seen) seen.Add(active); });
+                detector.Start();
+                string away = card.EventFile + ".away";
+                try
+                {
+                    File.Move(card.EventFile, away);
+                    Assert.True(WaitFor(() => seen.Count == 1, 5000));
+                    File.Move(away, card.EventFile);
+                    Assert.True(WaitFor(() => seen.Count == 2, 5000));
+                    Assert.Equal(new[] { false, true }, seen);
+
+                    detector.Stop();
+                    File.Move(card.EventFile, away);
+                    Thread.Sleep(2500);
+                    Assert.Equal(2, seen.Count);
+                }
+                finally
+                {
+                    detector.Stop();
+                    if (File.Exists(away))
+                        File.Move(away, card.EventFile);
+                }
+            }
+        }
+
+        static bool WaitFor(System.Func<bool> condition, int milliseconds)
+        {
+            for (int waited = 0; !condition() && waited < milliseconds; waited += 50)
+                Thread.Sleep(50);
+            return condition();
+        }
+    }
+}
