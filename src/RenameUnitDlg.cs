@@ -99,7 +99,7 @@ namespace JalnoRio.MemoCamCE
 			this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.okButton.Location = new System.Drawing.Point(67, 186);
 			this.okButton.Name = "okButton";
-			this.okButton.Size = new System.Drawing.Size(100, 20);
+			this.okButton.Size = new System.Drawing.Size(100, 24);
 			this.okButton.TabIndex = 2;
 			this.okButton.Text = "OK";
 			// 
