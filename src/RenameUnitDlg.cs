@@ -14,7 +14,6 @@ namespace JalnoRio.MemoCamCE
 		private System.Windows.Forms.TextBox unitName;
 		private System.Windows.Forms.Button okButton;
 
-		private System.ComponentModel.IContainer components;
 		private string unitSerialID;
 
 		public RenameUnitDlg(string _unitSerialID)
@@ -38,18 +37,6 @@ namespace JalnoRio.MemoCamCE
 		}
 
 		#endregion
-
-		protected override void Dispose( bool disposing )
-		{
-			if( disposing )
-			{
-				if(components != null)
-				{
-					components.Dispose();
-				}
-			}
-			base.Dispose( disposing );
-		}
 
 		#region Windows Form Designer generated code
 		/// <summary>
