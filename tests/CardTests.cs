@@ -50,9 +50,9 @@ namespace JalnoRio.MemoCamCE.Tests
                 try
                 {
                     File.Move(card.EventFile, away);
-                    Assert.True(WaitFor(() => seen.Count == 1, 5000));
+                    Assert.True(Ui.PumpUntil(() => seen.Count == 1, 5000));
                     File.Move(away, card.EventFile);
-                    Assert.True(WaitFor(() => seen.Count == 2, 5000));
+                    Assert.True(Ui.PumpUntil(() => seen.Count == 2, 5000));
                     Assert.Equal(new[] { false, true }, seen);
 
                     detector.Stop();
@@ -67,13 +67,6 @@ namespace JalnoRio.MemoCamCE.Tests
                         File.Move(away, card.EventFile);
                 }
             }
-        }
-
-        static bool WaitFor(System.Func<bool> condition, int milliseconds)
-        {
-            for (int waited = 0; !condition() && waited < milliseconds; waited += 50)
-                Thread.Sleep(50);
-            return condition();
         }
     }
 }
