@@ -129,7 +129,7 @@ namespace JalnoRio.MemoCamCE
             // 
             this.removeFilter.Location = new System.Drawing.Point(67, 241);
             this.removeFilter.Name = "removeFilter";
-            this.removeFilter.Size = new System.Drawing.Size(100, 20);
+            this.removeFilter.Size = new System.Drawing.Size(100, 24);
             this.removeFilter.TabIndex = 6;
             this.removeFilter.Text = "Remove Filter";
             this.removeFilter.Click += new System.EventHandler(this.removeFilter_Click);
@@ -138,7 +138,7 @@ namespace JalnoRio.MemoCamCE
             // 
             this.applyFilter.Location = new System.Drawing.Point(67, 186);
             this.applyFilter.Name = "applyFilter";
-            this.applyFilter.Size = new System.Drawing.Size(100, 20);
+            this.applyFilter.Size = new System.Drawing.Size(100, 24);
             this.applyFilter.TabIndex = 9;
             this.applyFilter.Text = "Apply filter";
             this.applyFilter.Click += new System.EventHandler(this.applyFilter_Click);

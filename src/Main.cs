@@ -1213,10 +1213,10 @@ namespace JalnoRio.MemoCamCE {
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.ClientSize = new System.Drawing.Size(240, 268);
+            this.Controls.Add(this.imagesView);
             this.Controls.Add(this.vScrollBar);
             this.Controls.Add(this.mainStatusBar);
             this.Controls.Add(this.mainToolbar);
-            this.Controls.Add(this.imagesView);
             this.KeyPreview = true;
             this.Menu = this.mainMenu;
             this.MinimizeBox = false;

@@ -46,6 +46,7 @@ namespace JalnoRio.MemoCamCE.Tests
                 window.ClickToolbar(1);
 
                 Assert.Equal(View.LargeIcon, window.List.View);
+                Assert.True(window.List.Top >= window.Get<ToolBar>("mainToolbar").Bottom, "the toolbar covers the list");
                 Assert.True(window.Get<ToolBarButton>("toolBarButtonThumbnails").Pushed);
                 var images = window.Get<ImageList>("thumbnailImages").Images;
                 var expected = card.ListOrder;
