@@ -44,7 +44,7 @@ namespace JalnoRio.MemoCamCE
 			FileInfo fileInfo = new FileInfo(eventFilePath);
 			if(fileInfo.Exists)
 			{
-				return fileInfo.Length - indexOffset;
+				return fileInfo.Length - indexOffset * blockSize;
 			}
 			else
 				return 0;
@@ -135,6 +135,7 @@ namespace JalnoRio.MemoCamCE
 				fourCC = MCConverter.Byte2Int(bufRead);
 				if (fourCC != MCConverter.FourCC((byte)'I',(byte)'N',(byte)'D',(byte)'X')) // We don't have an index yet
 				{
+					brEvents.Close();
 					return false;
 				}
 				
@@ -153,6 +154,7 @@ namespace JalnoRio.MemoCamCE
 				fourCC = MCConverter.Byte2Int(bufRead);
 				if (fourCC != MCConverter.FourCC((byte)'I',(byte)'N',(byte)'D',(byte)'X')) // We don't have an index yet
 				{
+					brEvents.Close();
 					return false;
 				}
 				
@@ -791,13 +793,14 @@ namespace JalnoRio.MemoCamCE
 			{
 				fileInfo.Attributes = fileInfo.Attributes & ~FileAttributes.ReadOnly;
 			}
+			bool deleted = false;
 			if(FindIndex(eventFilePath, out indexOffset))
 			{
-				RemoveIndex(eventFilePath, indexOffset);
+				deleted = RemoveIndex(eventFilePath, indexOffset);
 			}
-			fileInfo.Attributes = fileInfo.Attributes & ofileAttributes;
+			fileInfo.Attributes = ofileAttributes;
 
-			return true; 
+			return deleted; 
 		}
 	}
 }

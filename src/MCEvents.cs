@@ -46,6 +46,7 @@ namespace JalnoRio.MemoCamCE
 
 			if(!mcEventSource.GetList(this))
 			{
+				mcEventSource.Close();
 				return EventListError.IndexNotFound;
 			}
 
@@ -217,7 +218,9 @@ namespace JalnoRio.MemoCamCE
 			fileStream.Close();
 			long dummy = Environment.TickCount;
 
-			frameBitmap = new Bitmap(tempPath);
+			// A copy, so that no bitmap keeps the file that the next thumbnail rewrites open
+			using (Bitmap fileBitmap = new Bitmap(tempPath))
+				frameBitmap = new Bitmap(fileBitmap);
 						
 			return frameBitmap;
 		}
@@ -295,6 +298,7 @@ namespace JalnoRio.MemoCamCE
 
 			Bitmap frameBitmap = this.ReadFrameImage();
 			frameBitmap.Save(imagePath,System.Drawing.Imaging.ImageFormat.Jpeg);
+			frameBitmap.Dispose();
 			return true;
 		}
 		

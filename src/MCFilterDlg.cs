@@ -47,12 +47,16 @@ namespace JalnoRio.MemoCamCE
 
 		private void removeFilter_Click(object sender, System.EventArgs e)
 		{
+			this.DialogResult = DialogResult.OK;
 			this.Close();
 			mcFilter.Active = false;
 		}
 
 		private void MCDateTimeFilter_Closed(object sender, System.EventArgs e)
 		{
+			// A dialog closed without OK leaves the filter as it was
+			if (this.DialogResult != DialogResult.OK)
+				return;
 			mcFilter.FilterFrom = dateTimePickerFrom.Value;
 			mcFilter.FilterTo = dateTimePickerTo.Value;
 		}
@@ -62,6 +66,7 @@ namespace JalnoRio.MemoCamCE
 			mcFilter.FilterFrom = dateTimePickerFrom.Value;
 			mcFilter.FilterTo = dateTimePickerTo.Value;
 			mcFilter.Active = true;
+			this.DialogResult = DialogResult.OK;
 			this.Close();
 		}
 

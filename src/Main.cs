@@ -66,8 +66,8 @@ namespace JalnoRio.MemoCamCE {
         MCStorageDetector mcStorageDetector = null;
 
         /// <summary>
-        /// Index into mcListViewData of the first row shown; it is set only from the scroll bar
-        /// value.
+        /// Index into mcListViewData of the first row shown; it is set from the scroll bar value,
+        /// and UpdateScrollBar keeps its page inside the list.
         /// </summary>
         int topMostItem;
         
@@ -430,9 +430,8 @@ namespace JalnoRio.MemoCamCE {
         {
             MCFilterDlg mcFilterDlg = new MCFilterDlg(mcFilter);
 
-            // Settings are saved and the list rebuilt when the dialog result is anything except
-            // OK.
-            if (mcFilterDlg.ShowDialog() != DialogResult.OK)
+            // Settings are saved and the list rebuilt only when the dialog is confirmed with OK.
+            if (mcFilterDlg.ShowDialog() == DialogResult.OK)
             {
                 // Dialog closed => filter is updated
                 Application.DoEvents();
@@ -449,12 +448,16 @@ namespace JalnoRio.MemoCamCE {
                 // Update thumbnail's scroll bar status
                 UpdateScrollBar();
                 // Update thumbnails or detail list
-                UpdateDetails();
+                if (imagesView.View == View.LargeIcon)
+                    UpdateThumbnails();
+                else
+                    UpdateDetails();
 
                 Cursor.Current = Cursors.Default;
             }
             // Update filter status, may have changed
             UpdateFilterStatus();
+            mcFilterDlg.Dispose();
             return true;
         }
         
@@ -877,8 +880,6 @@ namespace JalnoRio.MemoCamCE {
         bool UpdateScrollBar()
         {
             vScrollBar.Minimum = 0;
-            // With an empty list Maximum becomes -1.
-            vScrollBar.Maximum = mcListViewData.Count - 1;
             vScrollBar.SmallChange = 2;
             // Update the total no. of items based on the view
             maxNoOfVisibleItems = System.Math.Min(8, mcListViewData.Count);
@@ -887,6 +888,12 @@ namespace JalnoRio.MemoCamCE {
                 vScrollBar.SmallChange = 1;
                 maxNoOfVisibleItems = System.Math.Min(13, mcListViewData.Count);
             }
+            // A shorter list or a longer page moves the page back so that it ends at the list's
+            // end; the scroll bar moves first, so the new Maximum does not page past the end.
+            topMostItem = System.Math.Max(0, System.Math.Min(topMostItem, mcListViewData.Count - maxNoOfVisibleItems));
+            vScrollBar.Value = topMostItem;
+            // With an empty list Maximum becomes -1.
+            vScrollBar.Maximum = mcListViewData.Count - 1;
             // LargeChange equals the page size, so one page click moves a whole page.
             vScrollBar.LargeChange = maxNoOfVisibleItems;
             return true;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Xunit;
 
@@ -34,6 +35,21 @@ namespace JalnoRio.MemoCamCE.Tests
                 Assert.Equal(EventListError.IndexNotFound, events.LoadList());
                 Assert.Empty(events);
                 Assert.True(File.Exists(card.EventFile));
+            }
+        }
+
+        [Fact]
+        public void EventsCapacity_OnceTheIndexIsFound_IsTheCardFromTheIndexBlockOn()
+        {
+            using (var card = new TestCard())
+            {
+                var source = new MCEventSourceFile();
+                Assert.True(source.Open());
+                Assert.True(source.GetList(new MCEvents()));
+                byte[] file = File.ReadAllBytes(card.EventFile);
+                // The closing block names the index block, big-endian, after its tag and size
+                long indexBlock = MCConverter.BigEndianByte2Int(file.Skip(file.Length - CardWriter.Block + 8).Take(4).ToArray());
+                Assert.Equal(file.Length - indexBlock * CardWriter.Block, source.GetEventsCapacity());
             }
         }
 

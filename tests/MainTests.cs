@@ -94,6 +94,9 @@ namespace JalnoRio.MemoCamCE.Tests
             {
                 var order = card.ListOrder;
                 DateTime from = order[2].Item2.Time.ToLocalTime(), to = order[5].Item2.Time.ToLocalTime();
+                // Scrolled to the end first, so the filtered list is shorter than where the page was
+                var scrollBar = window.Get<VScrollBar>("vScrollBar");
+                scrollBar.Value = scrollBar.Maximum - scrollBar.LargeChange + 1;
                 window.Filter(from, to);
 
                 Assert.Equal(order.Skip(2).Take(4).Select(f => f.Item1.Name(f.Item2)), window.AllRows.Select(r => r.Text));
@@ -103,6 +106,35 @@ namespace JalnoRio.MemoCamCE.Tests
                 window.Filter(null);
                 Assert.Equal(18, window.AllRows.Count);
                 Assert.False(window.Get<ToolBarButton>("toolBarButtonFilter").Pushed);
+
+                // Filtered in the thumbnail view, each row shows its own thumbnail
+                window.ClickToolbar(1);
+                window.Filter(from, to);
+                Assert.Equal(4, window.Get<ImageList>("thumbnailImages").Images.Count);
+                Assert.Equal(new[] { 0, 1, 2, 3 }, window.List.Items.Cast<ListViewItem>().Select(i => i.ImageIndex));
+            }
+        }
+
+        [Fact]
+        public void FilterDialog_OkAppliesAndSavesTheEditedBoundsAndCancelKeepsTheFilter()
+        {
+            using (var card = new TestCard())
+            using (var window = new MainWindow())
+            {
+                var order = card.ListOrder;
+                Func<int, DateTime> time = i => order[i].Item2.Time.ToLocalTime();
+                Func<int, IEnumerable<string>> firstRows = skip => order.Skip(skip).Select(f => f.Item1.Name(f.Item2));
+                window.Filter(time(2), time(5));
+
+                // Cancelled: neither the list nor a later refresh takes the edited bounds
+                window.Filter(time(0), time(9), DialogResult.Cancel);
+                window.Click("menuItemRefresh_Click");
+                Assert.Equal(firstRows(2).Take(4), window.AllRows.Select(r => r.Text));
+
+                window.Filter(time(0), time(9), DialogResult.OK);
+                Assert.Equal(firstRows(0).Take(10), window.AllRows.Select(r => r.Text));
+                var settings = window.Get<AppSettings>("appSettings");
+                Assert.Equal(time(0).ToShortDateString() + " " + time(0).ToLongTimeString(), settings["FilterFrom", ""]);
             }
         }
 

@@ -70,8 +70,11 @@ namespace JalnoRio.MemoCamCE.Tests
             Private.Call(Form, "mainToolbar_ButtonClick", toolbar, new ToolBarButtonClickEventArgs(toolbar.Buttons[button]));
         }
 
-        /// <summary>Tools > Filter, then Apply filter with these bounds, or Remove Filter when from is null.</summary>
-        public void Filter(DateTime? from, DateTime to = default(DateTime))
+        /// <summary>
+        /// Tools > Filter, then Apply filter with these bounds, or Remove Filter when from is null;
+        /// given a result, the dialog is closed with it after the bounds are set.
+        /// </summary>
+        public void Filter(DateTime? from, DateTime to = default(DateTime), DialogResult? result = null)
         {
             using (var answer = new ModalAnswer<MCFilterDlg>(dialog =>
             {
@@ -80,7 +83,10 @@ namespace JalnoRio.MemoCamCE.Tests
                     Private.Get<DateTimePicker>(dialog, "dateTimePickerFrom").Value = from.Value;
                     Private.Get<DateTimePicker>(dialog, "dateTimePickerTo").Value = to;
                 }
-                Private.Get<Button>(dialog, from != null ? "applyFilter" : "removeFilter").PerformClick();
+                if (result != null)
+                    dialog.DialogResult = result.Value;
+                else
+                    Private.Get<Button>(dialog, from != null ? "applyFilter" : "removeFilter").PerformClick();
             }))
             {
                 Click("menuItemFilter_Click");
