@@ -558,7 +558,7 @@ namespace JalnoRio.MemoCamCE
 			BinaryReader brEvents = new BinaryReader(fileStreaming); 
 			
 			// Seek immidiatelly to the right event (skip the event block size)
-			fileStreaming.Seek(mcEvent.Offset + 0x200, SeekOrigin.Begin); 
+			fileStreaming.Seek(mcEvent.Offset + blockSize, SeekOrigin.Begin); 
 
 			// Jump FrameIndex DCAMS to the right frame
 			for(uint i=0; i < frameIndex+1; i++)
@@ -607,9 +607,9 @@ namespace JalnoRio.MemoCamCE
 					fileStreaming.Seek(endOfDTHMOffset + endOfDFRM - endOfDTHMOffset, SeekOrigin.Current);
 					
 					// Check if offset is multiplum of 512
-					if((fileStreaming.Position % 512) != 0)
+					if((fileStreaming.Position % blockSize) != 0)
 					{
-						fileStreaming.Seek(0x200 - (fileStreaming.Position % 0x200), SeekOrigin.Current);
+						fileStreaming.Seek(blockSize - (fileStreaming.Position % blockSize), SeekOrigin.Current);
 						long skip4 = fileStreaming.Position;
 					}
 				}
@@ -685,7 +685,7 @@ namespace JalnoRio.MemoCamCE
 			br = new BinaryReader(fs); 
 
 			// Seek immidiatelly to the right event (skip the event block size)
-			fs.Seek(mcEvent.Offset + 0x200, SeekOrigin.Begin);
+			fs.Seek(mcEvent.Offset + blockSize, SeekOrigin.Begin);
 			bool returnResult = false;
 
 			// Jump FrameIndex DCAMS to the right frame
@@ -734,9 +734,9 @@ namespace JalnoRio.MemoCamCE
 					fs.Seek(endOfDTHS + endOfDFRM - endOfDTHS, SeekOrigin.Current);
 					
 					// Check if offset is multiplum of 512
-					if((fs.Position % 0x200) != 0)
+					if((fs.Position % blockSize) != 0)
 					{
-						fs.Seek(0x200 - (fs.Position % 0x200), SeekOrigin.Current);
+						fs.Seek(blockSize - (fs.Position % blockSize), SeekOrigin.Current);
 						long skip4 = fs.Position;
 					}
 				}
