@@ -186,9 +186,8 @@ namespace JalnoRio.MemoCamCE
 				brEvents.Close();
 				fileStreaming.Close();
 			}
-			catch (System.IO.IOException e)
+			catch (System.IO.IOException)
 			{
-				string excMessage = e.Message; 
 				return false;
 			}
 			return true;
@@ -228,9 +227,8 @@ namespace JalnoRio.MemoCamCE
         
 				
 			}
-			catch (System.IO.IOException e)
+			catch (System.IO.IOException)
 			{
-				string excMessage = e.Message; 
 				return false;
 			}
 			return true;
@@ -451,23 +449,14 @@ namespace JalnoRio.MemoCamCE
 		public bool ReadFrameThumbnail(MCEvent mcEvent, int frameIndex, ref MemoryStream thumbnailMemoryStream)
 		{
 			// Read from cache
-			long startCalcTime1, endCalcTime1;
-			long startCalcTime2, endCalcTime2;
-			startCalcTime1 = Environment.TickCount;
-			
 			byte[] thumbnailRawData = new byte[10000];
-			startCalcTime2 = Environment.TickCount;
 			if(!thumbnailCache.ReadThumbnailData(mcEvent, frameIndex, ref thumbnailRawData))
 			{
 				ReadThumbnailData(mcEvent, frameIndex, ref thumbnailRawData, MCImageType.Thumbnail);
 			}
-			endCalcTime2 = Environment.TickCount;
 			
-			startCalcTime2 = Environment.TickCount;
 			CreateThumbnail(thumbnailMemoryStream, thumbnailRawData, mcEvent.ThumbnailWidth,mcEvent.ThumbnailHeight);
-			endCalcTime2 = Environment.TickCount;
 			
-			endCalcTime1 = Environment.TickCount;
 			return true;
 		}
 
@@ -610,7 +599,6 @@ namespace JalnoRio.MemoCamCE
 					if((fileStreaming.Position % blockSize) != 0)
 					{
 						fileStreaming.Seek(blockSize - (fileStreaming.Position % blockSize), SeekOrigin.Current);
-						long skip4 = fileStreaming.Position;
 					}
 				}
 			}
@@ -629,10 +617,8 @@ namespace JalnoRio.MemoCamCE
 			if(imageType == MCImageType.Thumbnail)
 			{
 				// Read actual thumbnail
-				long start = Environment.TickCount;
 				imageMemoryStream.Write(brEvents.ReadBytes((int)endOfDTHMOffset), 0, (int)endOfDTHMOffset);
 				returnResult = true;
-				long start2 = Environment.TickCount;
 			}
 			else 
 			{
@@ -656,10 +642,8 @@ namespace JalnoRio.MemoCamCE
 					else
 					{
 						// Read actual bmp image 
-						long start = Environment.TickCount;
 						byte[] frameBytes = brEvents.ReadBytes((int)frameSize);
 						imageMemoryStream.Write(frameBytes, 0, frameBytes.Length);
-						long start2 = Environment.TickCount;
 
 						returnResult = true;
 					}
@@ -737,7 +721,6 @@ namespace JalnoRio.MemoCamCE
 					if((fs.Position % blockSize) != 0)
 					{
 						fs.Seek(blockSize - (fs.Position % blockSize), SeekOrigin.Current);
-						long skip4 = fs.Position;
 					}
 				}
 			}

@@ -187,14 +187,12 @@ namespace JalnoRio.MemoCamCE
 			
 			if(!mcEventSource.ReadFrameImage(this[currentFrame.EventIndex], currentFrame.FrameIndex, ref imageMemoryStream))
 			{
-				frameBitmap = new Bitmap((int)this[currentFrame.EventIndex].FrameWidth, (int)this[currentFrame.EventIndex].FrameHeight);
+				frameBitmap = new Bitmap(this[currentFrame.EventIndex].FrameWidth, this[currentFrame.EventIndex].FrameHeight);
 			}
 			else
 			{
 				// The actual frame creation
-				long startCalcTime1 = Environment.TickCount;
-				frameBitmap = new Bitmap((Stream)imageMemoryStream);
-				long endCalcTime1 = Environment.TickCount;
+				frameBitmap = new Bitmap(imageMemoryStream);
 			}
 			
 			return frameBitmap;
@@ -207,16 +205,13 @@ namespace JalnoRio.MemoCamCE
 
 			mcEventSource.ReadFrameThumbnail(this[currentFrame.EventIndex], currentFrame.FrameIndex, ref thumbnailMemoryStream);
 
-			long startCalcTime1 = Environment.TickCount;
 			Bitmap frameBitmap;
 
 			string tempPath = MCCommon.GetApplicationDirectory();
 			tempPath = tempPath + Path.DirectorySeparatorChar + "tn.bmp";
 			FileStream fileStream = new FileStream(tempPath, System.IO.FileMode.Create);
-			BinaryWriter binaryWriter = new BinaryWriter(fileStream);
 			thumbnailMemoryStream.WriteTo(fileStream);
 			fileStream.Close();
-			long dummy = Environment.TickCount;
 
 			// A copy, so that no bitmap keeps the file that the next thumbnail rewrites open
 			using (Bitmap fileBitmap = new Bitmap(tempPath))
