@@ -34,9 +34,7 @@ namespace JalnoRio.MemoCamCE
         {
             // Full path including file name, unlike GetApplicationDirectory which returns only its
             // folder.
-            string fileInfo = Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName;
-            
-            return fileInfo;
+            return Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName;
         }
     }
 }

@@ -101,7 +101,7 @@ namespace JalnoRio.MemoCamCE
         {
             ushort usData;
             // Despite the name, the first byte is the low one: {0x12,0x34} gives 0x3412.
-            usData = (ushort)data[0];
+            usData = data[0];
             usData |= (ushort)(data[1] << 8); 
             
             return usData;
@@ -141,7 +141,7 @@ namespace JalnoRio.MemoCamCE
             long dateTime;
             // One second is 10,000,000 ticks of 100 ns; 116444736000000000 is the 1601-to-1970
             // offset, so time_t 0 gives 1970-01-01 UTC.
-            dateTime = (long)10000000 * ((long)time_t) + (long)116444736000000000;
+            dateTime = (long)10000000 * time_t + 116444736000000000;
             return DateTime.FromFileTimeUtc(dateTime);
 
         }

@@ -328,8 +328,7 @@ namespace JalnoRio.MemoCamCE
 			// Read 4 bytes => event time stamp
 			bufRead = br.ReadBytes(4);	
 			eventStartTime= MCConverter.SwapBytes(bufRead);
-			DateTime tstamp2 = new DateTime(1900,1,1).AddSeconds(eventStartTime);
-			mcEvent.StartTime = tstamp2.ToLocalTime();
+			mcEvent.StartTime = new DateTime(1900,1,1).AddSeconds(eventStartTime).ToLocalTime();
 			
 			// Read 1 byte => Trigger source
 			bufRead = br.ReadBytes(1);
@@ -427,8 +426,7 @@ namespace JalnoRio.MemoCamCE
 			// Read 4 bytes => qwStartTime
 			bufRead = br.ReadBytes(4);	
 			frameStartTime= MCConverter.SwapBytes(bufRead);
-			DateTime tstamp2 = new DateTime(1900,1,1).AddSeconds(frameStartTime);
-			mcFrame.StartTime = tstamp2.ToLocalTime();
+			mcFrame.StartTime = new DateTime(1900,1,1).AddSeconds(frameStartTime).ToLocalTime();
 				
 			// Read 2 byte => bFrameIndex
 			bufRead = br.ReadBytes(2);	

@@ -33,9 +33,8 @@ namespace JalnoRio.MemoCamCE
 
 		private void UpdateFilter()
 		{	
-			DateTimeFormatInfo dateTimeFormat = new DateTimeFormatInfo();
-            dateTimeFormat = DateTimeFormatInfo.CurrentInfo;
-            String fullShortDateTimeString =  dateTimeFormat.ShortDatePattern.ToString() + " " + dateTimeFormat.LongTimePattern.ToString();
+			DateTimeFormatInfo dateTimeFormat = DateTimeFormatInfo.CurrentInfo;
+            String fullShortDateTimeString =  dateTimeFormat.ShortDatePattern + " " + dateTimeFormat.LongTimePattern;
 			
 			dateTimePickerFrom.CustomFormat = fullShortDateTimeString;
 			dateTimePickerTo.CustomFormat = fullShortDateTimeString;
