@@ -51,7 +51,7 @@ namespace JalnoRio.MemoCamCE
 			mcFilter.Active = false;
 		}
 
-		private void MCDateTimeFilter_Closed(object sender, System.EventArgs e)
+		private void MCFilterDlg_Closed(object sender, System.EventArgs e)
 		{
 			// A dialog closed without OK leaves the filter as it was
 			if (this.DialogResult != DialogResult.OK)
@@ -161,7 +161,7 @@ namespace JalnoRio.MemoCamCE
             this.Controls.Add(this.dateTimePickerFrom);
             this.Name = "MCFilterDlg";
             this.Text = "Date & Time Filter";
-            this.Closed += new System.EventHandler(this.MCDateTimeFilter_Closed);
+            this.Closed += new System.EventHandler(this.MCFilterDlg_Closed);
             this.ResumeLayout(false);
 
 		}

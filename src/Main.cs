@@ -28,7 +28,7 @@ namespace JalnoRio.MemoCamCE {
         private System.Windows.Forms.MenuItem menuView;
         private System.Windows.Forms.MenuItem menuItemExit;
         private System.Windows.Forms.MenuItem menuItemFilter;
-        private System.Windows.Forms.MenuItem menuItem3;
+        private System.Windows.Forms.MenuItem menuItemSep3;
         private System.Windows.Forms.MenuItem menuItemRefresh;
         private System.Windows.Forms.MenuItem menuItemRenameUnit;
         private System.Windows.Forms.MenuItem menuItemAbout;
@@ -586,7 +586,7 @@ namespace JalnoRio.MemoCamCE {
             // Get the selected items
             ListView.SelectedIndexCollection selectedCol = imagesView.SelectedIndices;
            
-            string Name = "";
+            string unitSerialID = "";
 
             // Iterate on selected indices
             FrameData frameData;
@@ -599,14 +599,14 @@ namespace JalnoRio.MemoCamCE {
 
                 // The rename dialog receives this serial number; with no selection it gets an
                 // empty string.
-                Name = mcEvents.CurrentFrameSerialNumber;
+                unitSerialID = mcEvents.CurrentFrameSerialNumber;
 
                 // Try only 1st selection
                 break;
             }
             
             // Invoke the rename unit dialog
-            RenameUnitDlg renameUnitDlg = new RenameUnitDlg(Name);
+            RenameUnitDlg renameUnitDlg = new RenameUnitDlg(unitSerialID);
             if (renameUnitDlg.ShowDialog() == DialogResult.OK)
             {
                 // The name is stored under the serial ID key that GetUnitName looks up; the list
@@ -723,7 +723,7 @@ namespace JalnoRio.MemoCamCE {
             Callback function for V-Scroll bar control.
             Update thumbnails or details based on current Viw selection.
         */
-        private void vScrollBar1_ValueChanged(object sender, System.EventArgs e)
+        private void vScrollBar_ValueChanged(object sender, System.EventArgs e)
         {
             topMostItem = vScrollBar.Value;
 
@@ -992,7 +992,7 @@ namespace JalnoRio.MemoCamCE {
             this.menuItemRenameUnit = new System.Windows.Forms.MenuItem();
             this.menuItemFilter = new System.Windows.Forms.MenuItem();
             this.menuItemCheckImageIntegrity = new System.Windows.Forms.MenuItem();
-            this.menuItem3 = new System.Windows.Forms.MenuItem();
+            this.menuItemSep3 = new System.Windows.Forms.MenuItem();
             this.menuItemExit = new System.Windows.Forms.MenuItem();
             this.menuView = new System.Windows.Forms.MenuItem();
             this.menuItemRefresh = new System.Windows.Forms.MenuItem();
@@ -1032,7 +1032,7 @@ namespace JalnoRio.MemoCamCE {
             this.menuItemTools.MenuItems.Add(this.menuItemRenameUnit);
             this.menuItemTools.MenuItems.Add(this.menuItemFilter);
             this.menuItemTools.MenuItems.Add(this.menuItemCheckImageIntegrity);
-            this.menuItemTools.MenuItems.Add(this.menuItem3);
+            this.menuItemTools.MenuItems.Add(this.menuItemSep3);
             this.menuItemTools.MenuItems.Add(this.menuItemExit);
             this.menuItemTools.Text = "Tools";
             this.menuItemTools.Popup += new System.EventHandler(this.menuItemTools_Popup);
@@ -1080,9 +1080,9 @@ namespace JalnoRio.MemoCamCE {
             // 
             this.menuItemCheckImageIntegrity.Text = "Check Image Integrity";
             // 
-            // menuItem3
+            // menuItemSep3
             // 
-            this.menuItem3.Text = "-";
+            this.menuItemSep3.Text = "-";
             // 
             // menuItemExit
             // 
@@ -1213,7 +1213,7 @@ namespace JalnoRio.MemoCamCE {
             this.vScrollBar.Size = new System.Drawing.Size(20, 162);
             this.vScrollBar.SmallChange = 2;
             this.vScrollBar.TabIndex = 2;
-            this.vScrollBar.ValueChanged += new System.EventHandler(this.vScrollBar1_ValueChanged);
+            this.vScrollBar.ValueChanged += new System.EventHandler(this.vScrollBar_ValueChanged);
             // 
             // Main
             // 
