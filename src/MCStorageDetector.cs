@@ -15,7 +15,7 @@ namespace JalnoRio.MemoCamCE
         /// </summary>
         const int checkInterval = 1000;
 
-        private StoargeChanges storageChanges;
+        private StorageChanges storageChanges;
         private ManualResetEvent stopEvent = new ManualResetEvent(false);
         private MCEventSourceFile eventSource = new MCEventSourceFile();
         private bool storageActive;
@@ -25,7 +25,7 @@ namespace JalnoRio.MemoCamCE
 
         #region Public Methods
 
-        public void Register(StoargeChanges callback)
+        public void Register(StorageChanges callback)
         {
             storageChanges += callback;
         }

@@ -127,7 +127,7 @@ namespace JalnoRio.MemoCamCE {
             // Storage change notifications may arrive off the UI thread, so the callback marshals
             // through Invoke.
             mcStorageDetector = new MCStorageDetector();
-            mcStorageDetector.Register(new StoargeChanges(OnStorageChanges));
+            mcStorageDetector.Register(new StorageChanges(OnStorageChanges));
 
             // Load Events List
             LoadListData();

@@ -57,7 +57,7 @@ namespace JalnoRio.MemoCamCE
 	/// <summary>
 	/// Called when storage availability changes; bActive is true while the storage can be used.
 	/// </summary>
-	public delegate void StoargeChanges (bool bActive);
+	public delegate void StorageChanges (bool bActive);
 
 	public enum EventListError
 	{
