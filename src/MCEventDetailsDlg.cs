@@ -39,35 +39,35 @@ namespace JalnoRio.MemoCamCE
         /// </summary>
         public bool AddProperty(string name, string value)
         {
-            Label label1, label2;
-            label1 = new Label();
-            label2 = new Label();
+            Label nameLabel, valueLabel;
+            nameLabel = new Label();
+            valueLabel = new Label();
 
-            label1.Width = this.Width / 2;
-            label2.Width = this.Width / 2;
+            nameLabel.Width = this.Width / 2;
+            valueLabel.Width = this.Width / 2;
 
-            label1.Anchor = System.Windows.Forms.AnchorStyles.Top;
-            label2.Anchor = System.Windows.Forms.AnchorStyles.Top;
+            nameLabel.Anchor = System.Windows.Forms.AnchorStyles.Top;
+            valueLabel.Anchor = System.Windows.Forms.AnchorStyles.Top;
 
-            label1.Left = 0;
-            label1.Top = 0;
-            label2.Left = label1.Left + label1.Width;
-            label2.Top = 0;
+            nameLabel.Left = 0;
+            nameLabel.Top = 0;
+            valueLabel.Left = nameLabel.Left + nameLabel.Width;
+            valueLabel.Top = 0;
 
-            label1.Text = name;
-            label2.Text = value;
+            nameLabel.Text = name;
+            valueLabel.Text = value;
 
             if (pointList.Count > 0)
             {
                 // Rows stack by the default label height; the first row sits at Top 0.
-                label1.Top = pointList[pointList.Count - 1].Y + label1.Height;
-                label2.Top = pointList[pointList.Count - 1].Y + label1.Height;
+                nameLabel.Top = pointList[pointList.Count - 1].Y + nameLabel.Height;
+                valueLabel.Top = pointList[pointList.Count - 1].Y + nameLabel.Height;
             }
 
-            pointList.Add(new System.Drawing.Point(label1.Left, label1.Top));
+            pointList.Add(new System.Drawing.Point(nameLabel.Left, nameLabel.Top));
 
-            this.Controls.Add(label1);
-            this.Controls.Add(label2);
+            this.Controls.Add(nameLabel);
+            this.Controls.Add(valueLabel);
             return true;
         }
         #endregion

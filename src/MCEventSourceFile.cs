@@ -169,8 +169,8 @@ namespace JalnoRio.MemoCamCE
 
 				// Read 2 byte boolean
 				bufRead = brEvents.ReadBytes(2);	
-				ushort word2byte = MCConverter.Byte2Short(bufRead);
-				cyclicRecord = (word2byte != 0) ? true : false;
+				ushort cyclicFlag = MCConverter.Byte2Short(bufRead);
+				cyclicRecord = (cyclicFlag != 0) ? true : false;
 				
 				// Read 4 bytes => reserved
 				bufRead = brEvents.ReadBytes(4);	
@@ -198,10 +198,10 @@ namespace JalnoRio.MemoCamCE
 			try
 			{
 				long fileSizeForWriting = 0;
-				byte[] zm = new byte [MCEventSourceFile.blockSize];
+				byte[] fillBlock = new byte [MCEventSourceFile.blockSize];
 				int  counter = 0;
-				for(counter = 0; counter < zm.Length; counter++)
-				zm[counter] = 0xfa;
+				for(counter = 0; counter < fillBlock.Length; counter++)
+				fillBlock[counter] = 0xfa;
 		
 				// Open the file for writing
 				FileStream fs = new FileStream(source,FileMode.Open,FileAccess.ReadWrite);
@@ -211,16 +211,16 @@ namespace JalnoRio.MemoCamCE
 		
     			// overwrite the block at the begining and the block at indexOffset
 	    		fs.Seek(0, SeekOrigin.Begin);
-				bw.Write(zm, 0, zm.Length);
+				bw.Write(fillBlock, 0, fillBlock.Length);
 		    
 				fs.Seek(indexOffset * MCEventSourceFile.blockSize, SeekOrigin.Begin);
-				bw.Write(zm, 0, zm.Length);
+				bw.Write(fillBlock, 0, fillBlock.Length);
         
 				// Invalidate all events
 				fileSizeForWriting = fileInfo.Length - fs.Position;
 		
 				for (int d=0; d < fileSizeForWriting / MCEventSourceFile.blockSize; d++ )
-					bw.Write(zm,0,zm.Length);
+					bw.Write(fillBlock,0,fillBlock.Length);
 				
 				bw.Close();
 		        fs.Close();
@@ -766,7 +766,7 @@ namespace JalnoRio.MemoCamCE
 		public bool DeleteAllImages()
 		{
 			FileInfo fileInfo = new FileInfo(eventFilePath);
-			FileAttributes ofileAttributes = fileInfo.Attributes;
+			FileAttributes originalFileAttributes = fileInfo.Attributes;
 			FileAttributes fileAttributes = fileInfo.Attributes;
 			long indexOffset = 0;
 
@@ -779,7 +779,7 @@ namespace JalnoRio.MemoCamCE
 			{
 				deleted = RemoveIndex(eventFilePath, indexOffset);
 			}
-			fileInfo.Attributes = ofileAttributes;
+			fileInfo.Attributes = originalFileAttributes;
 
 			return deleted; 
 		}

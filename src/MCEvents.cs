@@ -341,7 +341,7 @@ namespace JalnoRio.MemoCamCE
             }
 		}
 
-		public static int CompareByDate2(MCEvent mcEvent1, MCEvent mcEvent2)
+		public static int CompareByDateDescending(MCEvent mcEvent1, MCEvent mcEvent2)
 		{
 			if(mcEvent1 == null)
 			{
