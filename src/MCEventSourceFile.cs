@@ -767,10 +767,9 @@ namespace JalnoRio.MemoCamCE
 		{
 			FileInfo fileInfo = new FileInfo(eventFilePath);
 			FileAttributes originalFileAttributes = fileInfo.Attributes;
-			FileAttributes fileAttributes = fileInfo.Attributes;
 			long indexOffset = 0;
 
-			if((fileAttributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+			if((originalFileAttributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
 			{
 				fileInfo.Attributes = fileInfo.Attributes & ~FileAttributes.ReadOnly;
 			}
